@@ -199,8 +199,8 @@ namespace UnityEngine
                         }
                         else
                         {
-                            Send(a.gameObject, "OnCollisionEnter2D", new Collision2D(b.gameObject));
-                            Send(b.gameObject, "OnCollisionEnter2D", new Collision2D(a.gameObject));
+                            Send(a.gameObject, "OnCollisionEnter2D", new Collision2D());
+                            Send(b.gameObject, "OnCollisionEnter2D", new Collision2D());
                         }
                     }
                 }

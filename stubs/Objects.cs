@@ -116,8 +116,6 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        public T GetComponent<T>() => gameObject.GetComponent<T>();
-
         internal virtual Component Clone() => (Component)MemberwiseClone();
 
         internal override void Remove()

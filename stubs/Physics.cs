@@ -29,16 +29,10 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>
+    /// A contact between two colliders; the game's scripts read nothing of it.
+    /// </summary>
     public class Collision2D
     {
-        /// <summary>
-        /// The other object of the contact.
-        /// </summary>
-        public readonly GameObject gameObject;
-
-        internal Collision2D(GameObject other)
-        {
-            gameObject = other;
-        }
     }
 }
