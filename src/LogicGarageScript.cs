@@ -271,7 +271,7 @@ public class LogicGarageScript : MonoBehaviour
     public void buyCar1(){
         // With price 0 this check always passes for a non-negative balance.
         if(coins >= carPrices[0]){
-            carsBought = '1'.ToString() + carsBought.Substring(1);
+            carsBought = "1" + carsBought.Substring(1);
             buyButtons[0].SetActive(false);
             selectButtons[0].SetActive(true);
             selectCar1();
@@ -287,7 +287,7 @@ public class LogicGarageScript : MonoBehaviour
 
     public void buyCar2(){
         if(coins >= carPrices[1]){
-            carsBought = carsBought.Substring(0, 1) + '1'.ToString() + carsBought.Substring(2);
+            carsBought = carsBought.Substring(0, 1) + "1" + carsBought.Substring(2);
             buyButtons[1].SetActive(false);
             selectButtons[1].SetActive(true);
             selectCar2();
@@ -301,7 +301,7 @@ public class LogicGarageScript : MonoBehaviour
 
     public void buyCar3(){
         if(coins >= carPrices[2]){
-            carsBought = carsBought.Substring(0, 2) + '1'.ToString() + carsBought.Substring(3);
+            carsBought = carsBought.Substring(0, 2) + "1" + carsBought.Substring(3);
             buyButtons[2].SetActive(false);
             selectButtons[2].SetActive(true);
             selectCar3();
@@ -315,7 +315,7 @@ public class LogicGarageScript : MonoBehaviour
 
     public void buyCar4(){
         if(coins >= carPrices[3]){
-            carsBought = carsBought.Substring(0, 3) + '1'.ToString() + carsBought.Substring(4);
+            carsBought = carsBought.Substring(0, 3) + "1" + carsBought.Substring(4);
             buyButtons[3].SetActive(false);
             selectButtons[3].SetActive(true);
             selectCar4();
@@ -329,7 +329,7 @@ public class LogicGarageScript : MonoBehaviour
 
     public void buyCar5(){
         if(coins >= carPrices[4]){
-            carsBought = carsBought.Substring(0, 4) + '1'.ToString() + carsBought.Substring(5);
+            carsBought = carsBought.Substring(0, 4) + "1" + carsBought.Substring(5);
             buyButtons[4].SetActive(false);
             selectButtons[4].SetActive(true);
             selectCar5();
@@ -343,7 +343,7 @@ public class LogicGarageScript : MonoBehaviour
 
     public void buyCar6(){
         if(coins >= carPrices[5]){
-            carsBought = carsBought.Substring(0, 5) + '1'.ToString() + carsBought.Substring(6);
+            carsBought = carsBought.Substring(0, 5) + "1" + carsBought.Substring(6);
             buyButtons[5].SetActive(false);
             selectButtons[5].SetActive(true);
             selectCar6();
@@ -357,7 +357,7 @@ public class LogicGarageScript : MonoBehaviour
 
     public void buyCar7(){
         if(coins >= carPrices[6]){
-            carsBought = carsBought.Substring(0, 6) + '1'.ToString() + carsBought.Substring(7);
+            carsBought = carsBought.Substring(0, 6) + "1" + carsBought.Substring(7);
             buyButtons[6].SetActive(false);
             selectButtons[6].SetActive(true);
             selectCar7();
@@ -372,7 +372,7 @@ public class LogicGarageScript : MonoBehaviour
     public void buyCar8(){
         if(coins >= carPrices[7]){
             // Last position, so nothing follows the new character.
-            carsBought = carsBought.Substring(0, 7) + '1'.ToString();
+            carsBought = carsBought.Substring(0, 7) + "1";
             buyButtons[7].SetActive(false);
             selectButtons[7].SetActive(true);
             selectCar8();

@@ -196,7 +196,7 @@ public class LogicMapsScript : MonoBehaviour
     /// </summary>
     public void buyMap1(){
         if(coins >= mapPrices[0]){
-            mapsBought = '1'.ToString() + mapsBought.Substring(1);
+            mapsBought = "1" + mapsBought.Substring(1);
             buyButtons[0].SetActive(false);
             selectButtons[0].SetActive(true);
             selectMap1();
@@ -211,7 +211,7 @@ public class LogicMapsScript : MonoBehaviour
 
     public void buyMap2(){
         if(coins >= mapPrices[1]){
-            mapsBought = mapsBought.Substring(0, 1) + '1'.ToString() + mapsBought.Substring(2);
+            mapsBought = mapsBought.Substring(0, 1) + "1" + mapsBought.Substring(2);
             buyButtons[1].SetActive(false);
             selectButtons[1].SetActive(true);
             selectMap2();
@@ -226,7 +226,7 @@ public class LogicMapsScript : MonoBehaviour
     public void buyMap3(){
         if(coins >= mapPrices[2]){
             // Last position, so nothing follows the new character.
-            mapsBought = mapsBought.Substring(0, 2) + '1'.ToString();
+            mapsBought = mapsBought.Substring(0, 2) + "1";
             buyButtons[2].SetActive(false);
             selectButtons[2].SetActive(true);
             selectMap3();
